@@ -476,14 +476,14 @@ public class GameMgr : MonoBehaviour {
 
 		if (spawns[currentSpawn].type==0 || spawns[currentSpawn].type==1) {
 			Animator animator = currentPlayer.GetComponentInChildren<Animator>();
-			currentPlayer.clockwise = spawns[currentSpawn].clock ? 1 : -1;
-			animator.SetInteger("anim", spawns[currentSpawn].anim ? 1 : 0);
-			animator.SetBool("inverse", spawns[currentSpawn].dir);
+			currentPlayer.clockwise = is_clock ? 1 : -1;
+			animator.SetInteger("anim", anim_type);
+			animator.SetBool("inverse", is_inverse);
 			Vector3 euler = new Vector3(0, 0, 0);
-			if (spawns[currentSpawn].anim) {
+			if (anim_type == 1) {
 				euler.z = 180;
 			}
-			if (spawns[currentSpawn].dir) {
+			if (is_inverse) {
 				euler.y = 180;
 			}
 			currentPlayer.transform.Find("Pivot").transform.localRotation = Quaternion.Euler(euler);
