@@ -757,9 +757,8 @@ public class GameMgr : MonoBehaviour {
 		SetStarting(currentSpawn);
 	}
 	public void start_over() {
-		currentSpawn = 0;
 		Destroy(currentPlayer.gameObject);
-		SetStarting(currentSpawn);
+		SetStarting(0);
 
 		StartScreen.GetComponent<Animator>().SetBool("show", true);
 		OverScreen.GetComponent<Animator>().SetBool("show", false);
