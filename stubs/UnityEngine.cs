@@ -143,9 +143,6 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
-		public T GetComponent<T>() {
-			return gameObject.GetComponent<T>();
-		}
 		public T GetComponentInChildren<T>() {
 			return gameObject.GetComponentInChildren<T>();
 		}
