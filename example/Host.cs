@@ -152,8 +152,9 @@ public static class Host {
 			if (go == null || go.transform.parent == null || go.transform.parent.gameObject.name != "Canvas") {
 				continue;
 			}
-			if (go.GetComponent<Animator>() != null) {
-				if (go.GetComponent<Animator>().GetBool("show")) {
+			Animator screen = go.GetComponent<Animator>();
+			if (screen != null) {
+				if (screen.GetBool("show")) {
 					line.Add(f.Name);
 				}
 			} else if (v is Text t) {

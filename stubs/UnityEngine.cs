@@ -55,9 +55,7 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) {
 			GameObject go = (GameObject)obj;
 			go.transform.SetParent(null);
-			foreach (GameObject g in go.Tree()) {
-				Engine.scene.Remove(g);
-			}
+			go.Leave_scene();
 		}
 	}
 
@@ -134,6 +132,11 @@ namespace UnityEngine {
 		}
 		public T[] GetComponentsInChildren<T>() {
 			return Tree().SelectMany(g => g.components.OfType<T>()).ToArray();
+		}
+		internal void Leave_scene() {
+			foreach (GameObject g in Tree()) {
+				Engine.scene.Remove(g);
+			}
 		}
 		internal IEnumerable<GameObject> Tree() {
 			return transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
@@ -259,9 +262,7 @@ namespace UnityEngine {
 
 		// The host hands an asset over: it leaves the scene. With no path it is a prefab that only a field refers to.
 		public static void Add(string path, GameObject asset) {
-			foreach (GameObject g in asset.Tree()) {
-				Engine.scene.Remove(g);
-			}
+			asset.Leave_scene();
 			if (path != null) {
 				assets[path] = asset;
 			}
