@@ -220,9 +220,9 @@ public class GameMgr : MonoBehaviour {
 			return;
 		}
 		LevelObj = UnityEngine.Object.Instantiate(LevelGO, LevelGO.transform.position, LevelGO.transform.rotation);
-		foreach(Spawn ii in LevelObj.GetComponentsInChildren<Spawn>()) {
-			ii.gameObject.SetActive(false);
-			spawns.Add(ii);
+		foreach(Spawn spawn in LevelObj.GetComponentsInChildren<Spawn>()) {
+			spawn.gameObject.SetActive(false);
+			spawns.Add(spawn);
 		}		
 		spawns.Sort(SortByOrder);
 
@@ -451,9 +451,9 @@ public class GameMgr : MonoBehaviour {
 		currentPlayer.trick2_hold = false;
 	}
 
-	public void SetStarting(int ii) {
+	public void SetStarting(int index) {
 		spawns[currentSpawn].gameObject.SetActive(false);
-		currentSpawn = ii;
+		currentSpawn = index;
 		spawns[currentSpawn].gameObject.SetActive(true);
 
 		if (currentSpawn < unlockedspawn) {
