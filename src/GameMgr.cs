@@ -320,8 +320,6 @@ public class GameMgr : MonoBehaviour {
 	}
 
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args) {
-		string type = args.Type;
-		double amount = args.Amount;
 		credit += (int)toValue.y;
 		save_data();
 		video_is_requested = false;
@@ -486,7 +484,7 @@ public class GameMgr : MonoBehaviour {
 			if (is_inverse) {
 				euler.y = 180;
 			}
-			currentPlayer.transform.Find("Pivot").transform.localRotation = Quaternion.Euler(euler);
+			currentPlayer.transform.Find("Pivot").localRotation = Quaternion.Euler(euler);
 		}
 
 		m_Camera.GetComponent<Follow>().SetVars(currentPlayer.GetComponentInChildren<Rigidbody>().transform, spawns[currentSpawn].right.transform, spawns[currentSpawn].left.transform);

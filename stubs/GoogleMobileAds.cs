@@ -16,8 +16,6 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class Reward : EventArgs {
-		public string Type;
-		public double Amount;
 	}
 
 	public class Ad {
@@ -80,7 +78,7 @@ namespace GoogleMobileAds.Api {
 		public void Show() {
 			if (Open()) {
 				OnAdStarted?.Invoke(this, EventArgs.Empty);
-				OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+				OnAdRewarded?.Invoke(this, new Reward());
 				Close();
 			}
 		}
